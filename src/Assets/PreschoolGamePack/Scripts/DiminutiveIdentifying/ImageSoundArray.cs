@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ImageSoundArray : MonoBehaviour
+{
+	public AudioClip[] ImageDiminutiveClips;
+}

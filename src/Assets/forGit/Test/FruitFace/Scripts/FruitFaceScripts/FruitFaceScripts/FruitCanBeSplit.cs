@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FruitCanBeSplit : MonoBehaviour {
+    public GameObject upperHalf;
+
+    public GameObject bottomHalf;
+}
