@@ -5,7 +5,6 @@ using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Sound;
 using EduUtils.Visual;
-using EduUtils.Util;
 
 using EduUtils;
 using EduUtils.Interface;

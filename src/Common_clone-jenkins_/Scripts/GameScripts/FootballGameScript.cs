@@ -8,7 +8,6 @@ using EduUtils.Visual;
 using EduUtils.Interface;
 using EduUtils.Sound;
 using EduUtils.Common;
-using UnityEngine.UI;
 
 
 public class FootballGame : MainGameScript

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public static class GameObjectExtensions
+{
+    public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component
+    {
+        T component = gameObject.GetComponent<T>();
+        return component != null ? component : gameObject.AddComponent<T>();
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+namespace EduUtils.GameUtil
+{
+    [Serializable]
+    public class MultiDimensionalGameObjectArray : MultiDimensionalArray<GameObject>
+    {
+        public MultiDimensionalGameObjectArray(int size) : base(size)
+        {
+        }
+    }
+}

@@ -1,0 +1,5 @@
+// Replaces DOTween: TweenCallback, what a tween calls when it completes.
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+}

@@ -1,0 +1,22 @@
+// Stand-in for the Unity engine: Random.
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static System.Random generator = new System.Random();
+
+        public static void InitState(int seed) { generator = new System.Random(seed); }
+
+        public static float value { get { return (float)generator.NextDouble(); } }
+
+        public static int Range(int minInclusive, int maxExclusive)
+        {
+            return maxExclusive <= minInclusive ? minInclusive : generator.Next(minInclusive, maxExclusive);
+        }
+
+        public static float Range(float minInclusive, float maxInclusive)
+        {
+            return minInclusive + (float)generator.NextDouble() * (maxInclusive - minInclusive);
+        }
+    }
+}

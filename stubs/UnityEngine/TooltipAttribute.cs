@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: TooltipAttribute, an editor hint.
+namespace UnityEngine
+{
+    public sealed class TooltipAttribute : PropertyAttribute
+    {
+        public TooltipAttribute(string tooltip) { }
+    }
+}
