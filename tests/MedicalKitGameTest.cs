@@ -1,0 +1,65 @@
+using System.Linq;
+using EduUtils.Visual;
+using UnityEngine;
+using Xunit;
+
+public class MedicalKitGameTest : GameTest
+{
+    static GameObject Item(string name, float x, float y, Component parent)
+    {
+        GameObject go = Obj(name, x, y, parent);
+        go.AddComponent<PolygonCollider2D>();
+        go.AddComponent<SpriteRenderer>();
+        return go;
+    }
+
+    GameObject[] Shown(MedicalKitGame game)
+    {
+        return game.ObSequence.Select(s => s.CurrentChild.GetComponent<ObjectSequence>().CurrentChild).ToArray();
+    }
+
+    [Fact]
+    public void FillingTheKitTwiceWinsAndAnOtherThingCostsOneHeart()
+    {
+        var game = Game<MedicalKitGame>();
+        game.ObSequence = Enumerable.Range(0, 7).Select(i => Sequence("slot" + i, i * 2 - 6, 0, null, new[] { "good", "other" },
+            (n, x, y, p) => Sequence(n, x, y, p, Names(n, n == "good" ? 14 : 12), Item).gameObject)).ToArray();
+        game.VoicesFX = Names("voice", 14).Select(n => Clip(n, 1)).ToArray();
+        game.GoodFX = Clip("good");
+        game.BadFx = Clip("bad");
+        game.lifeHud = Hearts(3);
+        game.Kit = Obj("kit", 0, -4);
+        game.ScalingScreen = Obj("screen");
+        game.ScalingScreen.AddComponent<SpriteRenderer>();
+        game.ToAsk = 2;
+        Engine.Frame();
+
+        Engine.Click(Shown(game).First(g => g.name.StartsWith("other")));
+        Assert.Equal(2, HeartsLeft(game.lifeHud));
+        Assert.Single(Log, "Bad!");
+
+        var found = new System.Collections.Generic.List<string>();
+        for (int round = 0; round < 2; round++)
+        {
+            Engine.Run(2);
+            Assert.Equal(0, game.ScalingScreen.GetComponent<SpriteRenderer>().color.a);
+            GameObject[] good = Shown(game).Where(g => g.name.StartsWith("good")).ToArray();
+            Assert.Equal(4, good.Length);
+            foreach (GameObject g in good)
+            {
+                Engine.Click(g);
+                Assert.Contains("voice" + g.name.Substring(4), Playing());
+                Engine.Run(1);
+                Assert.Equal(game.Kit.transform.position, g.transform.position);
+                Engine.Run(.3f);
+                Assert.Equal(0, g.transform.lossyScale.x);
+                found.Add(g.name);
+            }
+        }
+        Assert.True(RunToEnd(3));
+        Assert.Equal(1, Result);
+        Assert.Contains("END GAME GOOD!", Log);
+        Assert.Equal(8, found.Distinct().Count());
+        Assert.Equal(2, HeartsLeft(game.lifeHud));
+    }
+}
