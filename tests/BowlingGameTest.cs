@@ -11,8 +11,7 @@ public class BowlingGameTest : GameTest
         var ball = Button("ball").AddComponent<BowlingBall>();
         ball.colorSequence = Sequence("colors", 0, 0, ball, new[] { "blue", "purple", "green" }, (n, x, y, p) =>
         {
-            GameObject go = Obj(n, x, y, p);
-            go.AddComponent<SpriteRenderer>();
+            GameObject go = Sprite(n, x, y, p);
             go.AddComponent<Animator>();
             return go;
         });

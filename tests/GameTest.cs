@@ -49,6 +49,22 @@ public abstract class GameTest
         return go;
     }
 
+    // An object that is drawn.
+    protected static GameObject Sprite(string name, float x = 0, float y = 0, Component parent = null)
+    {
+        GameObject go = Obj(name, x, y, parent);
+        go.AddComponent<SpriteRenderer>();
+        return go;
+    }
+
+    // A drawn object that takes clicks through a PolygonCollider2D.
+    protected static GameObject Piece(string name, float x = 0, float y = 0, Component parent = null)
+    {
+        GameObject go = Sprite(name, x, y, parent);
+        go.AddComponent<PolygonCollider2D>();
+        return go;
+    }
+
     // A sequence whose variants are named by `names`; `make` builds each variant.
     protected static ObjectSequence Sequence(string name, float x, float y, Component parent, IEnumerable<string> names,
         System.Func<string, float, float, Component, GameObject> make = null)

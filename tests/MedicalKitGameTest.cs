@@ -5,14 +5,6 @@ using Xunit;
 
 public class MedicalKitGameTest : GameTest
 {
-    static GameObject Item(string name, float x, float y, Component parent)
-    {
-        GameObject go = Obj(name, x, y, parent);
-        go.AddComponent<PolygonCollider2D>();
-        go.AddComponent<SpriteRenderer>();
-        return go;
-    }
-
     GameObject[] Shown(MedicalKitGame game)
     {
         return game.ObSequence.Select(s => s.CurrentChild.GetComponent<ObjectSequence>().CurrentChild).ToArray();
@@ -23,14 +15,13 @@ public class MedicalKitGameTest : GameTest
     {
         var game = Game<MedicalKitGame>();
         game.ObSequence = Enumerable.Range(0, 7).Select(i => Sequence("slot" + i, i * 2 - 6, 0, null, new[] { "good", "other" },
-            (n, x, y, p) => Sequence(n, x, y, p, Names(n, n == "good" ? 14 : 12), Item).gameObject)).ToArray();
+            (n, x, y, p) => Sequence(n, x, y, p, Names(n, n == "good" ? 14 : 12), Piece).gameObject)).ToArray();
         game.VoicesFX = Names("voice", 14).Select(n => Clip(n, 1)).ToArray();
         game.GoodFX = Clip("good");
         game.BadFx = Clip("bad");
         game.lifeHud = Hearts(3);
         game.Kit = Obj("kit", 0, -4);
-        game.ScalingScreen = Obj("screen");
-        game.ScalingScreen.AddComponent<SpriteRenderer>();
+        game.ScalingScreen = Sprite("screen");
         game.ToAsk = 2;
         Engine.Frame();
 

@@ -5,31 +5,17 @@ using Xunit;
 
 public class PuzzleBuilderGameTest : GameTest
 {
-    static GameObject Pic(string n, float x, float y, Component p)
-    {
-        GameObject go = Obj(n, x, y, p);
-        go.AddComponent<SpriteRenderer>();
-        return go;
-    }
-
-    static GameObject Slot(string n, float x, float y, Component p)
-    {
-        GameObject go = Pic(n, x, y, p);
-        go.AddComponent<PolygonCollider2D>();
-        return go;
-    }
-
     [Fact]
     public void BuildingThePictureWinsAndATurnedFigureCostsOneHeart()
     {
         var manager = Obj("manager").AddComponent<PuzzleLevelManager>();
-        manager.Buttons = new[] { Slot("easy", -2, 3, manager), Slot("hard", 2, 3, manager) };
+        manager.Buttons = new[] { Piece("easy", -2, 3, manager), Piece("hard", 2, 3, manager) };
         manager.LevelSequence = Sequence("levels", 0, 0, null, new[] { "board" });
         Transform board = manager.LevelSequence.CurrentChild.transform;
-        ObjectSequence[] slots = Enumerable.Range(0, 8).Select(i => Sequence("slot" + i, i * 2 - 7, -3, board, Names("f", 8), Slot)).ToArray();
+        ObjectSequence[] slots = Enumerable.Range(0, 8).Select(i => Sequence("slot" + i, i * 2 - 7, -3, board, Names("f", 8), Piece)).ToArray();
         for (int i = 0; i < 8; i++) slots[i].setCurrentChildIndex(i);
         ObjectSequence figures = Sequence("figures", 0, 1, null, new[] { "level0" }, (n, x, y, p) =>
-            Sequence(n, x, y, p, Names("fig", 8), (m, a, b, q) => Sequence(m, a, b, q, new[] { "pic" }, Pic).gameObject).gameObject);
+            Sequence(n, x, y, p, Names("fig", 8), (m, a, b, q) => Sequence(m, a, b, q, new[] { "pic" }, Sprite).gameObject).gameObject);
         var game = Game<PuzzleBuilderGame>();
         game.gameObject.SetActive(false);
         manager.puzzle = game;

@@ -8,9 +8,8 @@ public class RearangeFoodTest : GameTest
     // Child 0: its hidden highlight.
     static GameObject Lit(string name, float x, float y, Component parent)
     {
-        GameObject go = Obj(name, x, y, parent);
-        go.AddComponent<SpriteRenderer>();
-        Obj("hl", x, y, go.transform).AddComponent<SpriteRenderer>().gameObject.SetActive(false);
+        GameObject go = Sprite(name, x, y, parent);
+        Sprite("hl", x, y, go.transform).SetActive(false);
         return go;
     }
 
