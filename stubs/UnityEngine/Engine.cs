@@ -349,7 +349,7 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            invocations.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
+            invocations.RemoveAll(i => ReferenceEquals(i.owner, owner) && i.method == method);
         }
 
         static void RunInvocations()
@@ -441,8 +441,8 @@ namespace UnityEngine
                     }
                     else
                     {
-                        SendToObject(a.go, "OnCollisionEnter2D", new Collision2D(b, a));
-                        SendToObject(b.go, "OnCollisionEnter2D", new Collision2D(a, b));
+                        SendToObject(a.go, "OnCollisionEnter2D", new Collision2D(b));
+                        SendToObject(b.go, "OnCollisionEnter2D", new Collision2D(a));
                     }
                 }
             contacts.Clear();

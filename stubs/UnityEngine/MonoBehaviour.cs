@@ -23,8 +23,6 @@ namespace UnityEngine
             Engine.Invoke(this, methodName, time, repeatRate);
         }
 
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
     }
 }
