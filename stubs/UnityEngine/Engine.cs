@@ -41,11 +41,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in objects)
-            {
-                go.destroyed = true;
-                foreach (var c in go.components) c.destroyed = true;
-            }
+            foreach (var go in objects) MarkDestroyed(go);
             objects.Clear();
             components.Clear();
             destroyQueue.Clear();
@@ -190,12 +186,17 @@ namespace UnityEngine
             var root = (GameObject)obj;
             foreach (var go in Tree(root).ToArray())
             {
-                go.destroyed = true;
-                foreach (var part in go.components) part.destroyed = true;
+                MarkDestroyed(go);
                 objects.RemoveAll(o => ReferenceEquals(o, go));
                 components.RemoveAll(x => ReferenceEquals(x.go, go));
             }
             root.transform.SetParent(null);
+        }
+
+        static void MarkDestroyed(GameObject go)
+        {
+            go.destroyed = true;
+            foreach (var c in go.components) c.destroyed = true;
         }
 
         // ---- Instantiate: a copy of the whole hierarchy, references into it pointing to the copy ----
