@@ -209,7 +209,10 @@ public class ClickOnClothes : MainGameScript {
 
 					do extraIndex = Random.Range(0, cloths.Length); while (extraIndex == finalClothIndex);
 
-					for (int i = 0; i < cloths.Length; i++) {
+					List<int> order = new List<int> { finalClothIndex, extraIndex };
+					for (int i = 0; i < cloths.Length; i++) if (!order.Contains(i)) order.Add(i);
+
+					foreach (int i in order) {
 						do {
 							if (i == finalClothIndex || i == extraIndex) {
 								clothColors[i][goodClothSequenceIndex].setCurrentChildIndex(finalClothColorIndex);
