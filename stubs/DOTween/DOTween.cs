@@ -8,8 +8,7 @@ namespace DG.Tweening
     {
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            float start = 0;
-            return Tween.Make(null, duration, () => start = getter(), p => setter(ShortcutExtensions.Lerp(start, endValue, p)));
+            return ShortcutExtensions.Float(null, duration, () => getter(), v => setter(v), endValue);
         }
 
         public static List<Tween> TweensById(object id)

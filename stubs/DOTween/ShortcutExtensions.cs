@@ -7,7 +7,7 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        internal static float Lerp(float a, float b, float p) { return p == 1 ? b : a + (b - a) * p; }
+        static float Lerp(float a, float b, float p) { return p == 1 ? b : a + (b - a) * p; }
 
         static Vector3 Lerp(Vector3 a, Vector3 b, float p) { return p == 1 ? b : Vector3.Lerp(a, b, p); }
 
@@ -17,7 +17,7 @@ namespace DG.Tweening
             return Tween.Make(target, duration, () => start = get(), p => set(Lerp(start, end, p)));
         }
 
-        static Tweener Float(UnityEngine.Object target, float duration, Func<float> get, Action<float> set, float end)
+        internal static Tweener Float(UnityEngine.Object target, float duration, Func<float> get, Action<float> set, float end)
         {
             float start = 0;
             return Tween.Make(target, duration, () => start = get(), p => set(Lerp(start, end, p)));

@@ -131,14 +131,20 @@ namespace UnityEngine
             foreach (var go in Tree(original))
             {
                 go.asset = true;
-                objects.RemoveAll(o => ReferenceEquals(o, go));
-                components.RemoveAll(c => ReferenceEquals(c.go, go));
+                Unregister(go);
             }
         }
 
         // ---- objects ----
 
         internal static void Register(Component c) { components.Add(c); }
+
+        // Takes an object and its components out of the scene's lists.
+        static void Unregister(GameObject go)
+        {
+            objects.RemoveAll(o => ReferenceEquals(o, go));
+            components.RemoveAll(c => ReferenceEquals(c.go, go));
+        }
 
         internal static void Awaken(GameObject go, bool withChildren)
         {
@@ -187,8 +193,7 @@ namespace UnityEngine
             foreach (var go in Tree(root).ToArray())
             {
                 MarkDestroyed(go);
-                objects.RemoveAll(o => ReferenceEquals(o, go));
-                components.RemoveAll(x => ReferenceEquals(x.go, go));
+                Unregister(go);
             }
             root.transform.SetParent(null);
         }
