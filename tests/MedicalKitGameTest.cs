@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
@@ -10,11 +11,11 @@ public class MedicalKitGameTest : GameTest
         return game.ObSequence.Select(s => s.CurrentChild.GetComponent<ObjectSequence>().CurrentChild).ToArray();
     }
 
-    [Fact]
-    public void FillingTheKitTwiceWinsAndAnOtherThingCostsOneHeart()
+    // `slots` places, four of them good each round, from 14 good and 12 other things.
+    MedicalKitGame Kit(int slots, int toAsk)
     {
         var game = Game<MedicalKitGame>();
-        game.ObSequence = Enumerable.Range(0, 7).Select(i => Sequence("slot" + i, i * 2 - 6, 0, null, new[] { "good", "other" },
+        game.ObSequence = Enumerable.Range(0, slots).Select(i => Sequence("slot" + i, i * 2 - slots + 1, 0, null, new[] { "good", "other" },
             (n, x, y, p) => Sequence(n, x, y, p, Names(n, n == "good" ? 14 : 12), Piece).gameObject)).ToArray();
         game.VoicesFX = Names("voice", 14).Select(n => Clip(n, 1)).ToArray();
         game.GoodFX = Clip("good");
@@ -22,7 +23,14 @@ public class MedicalKitGameTest : GameTest
         game.lifeHud = Hearts(3);
         game.Kit = Obj("kit", 0, -4);
         game.ScalingScreen = Sprite("screen");
-        game.ToAsk = 2;
+        game.ToAsk = toAsk;
+        return game;
+    }
+
+    [Fact]
+    public void FillingTheKitTwiceWinsAndAnOtherThingCostsOneHeart()
+    {
+        var game = Kit(7, 2);
         Engine.Frame();
 
         Engine.Click(Shown(game).First(g => g.name.StartsWith("other")));
@@ -52,5 +60,31 @@ public class MedicalKitGameTest : GameTest
         Assert.Contains("END GAME GOOD!", Log);
         Assert.Equal(8, found.Distinct().Count());
         Assert.Equal(2, HeartsLeft(game.lifeHud));
+    }
+
+    [Fact]
+    public void FourRoundsOfFourGoodAndFourOtherThingsAreEachLaidOut()
+    {
+        // Four rounds show 16 good and 16 other things, of 14 and 12 kinds.
+        var game = Kit(8, 4);
+        Task<bool> play = Task.Run(() =>
+        {
+            Engine.Frame();
+            for (int round = 0; round < 4; round++)
+            {
+                Engine.Run(2);
+                Assert.Equal(8, Shown(game).Select(g => g.name).Distinct().Count());
+                foreach (GameObject g in Shown(game).Where(g => g.name.StartsWith("good")).ToArray())
+                {
+                    Engine.Click(g);
+                    Engine.Run(1.3f);
+                }
+            }
+            return RunToEnd(3);
+        });
+
+        Assert.True(play.Wait(System.TimeSpan.FromSeconds(20)), "a round was never laid out");
+        Assert.True(play.Result);
+        Assert.Equal(1, Result);
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
@@ -19,15 +20,27 @@ public class SmartFruitGameTest : GameTest
         return fruit.transform.GetChild(0).GetChild(0).GetComponent<ObjectSequence>().CurrentChildIndex == 0;
     }
 
-    [Fact]
-    public void FindingTheLettersTwiceWinsAndASignCostsOneHeartOnce()
+    // The name shown on the fruit's sign: a letter or a sign.
+    static string Shown(GameObject fruit)
+    {
+        return fruit.transform.GetChild(0).GetChild(0).GetComponent<ObjectSequence>().CurrentChild.GetComponent<ObjectSequence>().CurrentChild.name;
+    }
+
+    SmartFruitGame Orchard(int toAsk)
     {
         var game = Game<SmartFruitGame>();
         game.Fruits = Enumerable.Range(0, 6).Select(i => Sequence("tree" + i, i * 2 - 5, 0, null, Names("fruit", 8), Fruit)).ToArray();
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
         game.lifeHUD = Hearts(3);
-        game.ToAsk = 2;
+        game.ToAsk = toAsk;
+        return game;
+    }
+
+    [Fact]
+    public void FindingTheLettersTwiceWinsAndASignCostsOneHeartOnce()
+    {
+        var game = Orchard(2);
         Engine.Frame();
         Engine.Run(2);
 
@@ -53,5 +66,29 @@ public class SmartFruitGameTest : GameTest
         Assert.Equal(2, Log.Count(l => l == "END LEVEL!"));
         Assert.Contains("END GAME GOOD!", Log);
         Assert.Equal(2, HeartsLeft(game.lifeHUD));
+    }
+
+    [Fact]
+    public void EightRoundsAreEachLaidOutWithNoLetterOrSignTwice()
+    {
+        // Eight rounds show at least 16 letters of 13 and 24 signs of 21.
+        var game = Orchard(8);
+        Task<bool> play = Task.Run(() =>
+        {
+            Engine.Frame();
+            for (int round = 0; round < 8; round++)
+            {
+                Engine.Run(2);
+                GameObject[] shown = game.Fruits.Select(f => f.CurrentChild).ToArray();
+                Assert.Equal(6, shown.Select(Shown).Distinct().Count());
+                foreach (GameObject f in shown.Where(HasLetter)) Engine.Click(f);
+                Engine.Run(2);
+            }
+            return RunToEnd(1);
+        });
+
+        Assert.True(play.Wait(System.TimeSpan.FromSeconds(20)), "a round was never laid out");
+        Assert.True(play.Result);
+        Assert.Equal(1, Result);
     }
 }

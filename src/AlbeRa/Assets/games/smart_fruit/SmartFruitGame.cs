@@ -71,6 +71,8 @@ public class SmartFruitGame : EduUtils.Interface.MainGameScript
 
         UsedFurits.Clear();
         UsedIndex.Clear();
+        UsedLetterIndex.Clear();
+        UsedSigns.Clear();
 
         FruitChild = new GameObject[Fruits.Length];
 

@@ -77,6 +77,8 @@ public class MedicalKitGame : EduUtils.Interface.MainGameScript
     void DoStart()
     {
         GoodPositions.Clear();
+        UsedIndexes.Clear();
+        BadObIndexes.Clear();
 
         CollectedObjectIndex = 0;
         for (int i = 0; i < 4; i++)
