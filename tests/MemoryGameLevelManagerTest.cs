@@ -34,18 +34,24 @@ public class MemoryGameLevelManagerTest : GameTest
         return level.elements.GroupBy(c => c.images.CurrentChildIndex / 2).ToArray();
     }
 
-    [Fact]
-    public void FindingThePairsOfTwoLevelsWinsAfterAWrongPairAndACardTurnedBack()
+    MemoryGameLevelManager Manager(params MemoryGame[] levels)
     {
         var game = Game<MemoryGameLevelManager>();
         game.selector = Obj("selector").AddComponent<GradiDificultySelector>();
         Button("grade0", -2, 3, game.selector);
         Button("grade1", 2, 3, game.selector);
-        game.levels = new[] { Level(4), Level(6), Level(4) };
+        game.levels = levels;
         game.levelsToSolve = 2;
         game.BadFx = Clip("bad", 5);
         game.GoodFX = Clip("good");
         game.clickFX = Clip("click");
+        return game;
+    }
+
+    [Fact]
+    public void FindingThePairsOfTwoLevelsWinsAfterAWrongPairAndACardTurnedBack()
+    {
+        var game = Manager(Level(4), Level(6), Level(4));
         Engine.Frame();
         Engine.Click(game.selector.transform.GetChild(1).gameObject);
         Assert.False(game.selector.gameObject.activeSelf);
@@ -70,5 +76,23 @@ public class MemoryGameLevelManagerTest : GameTest
         Assert.Equal(1, Result);
         Assert.Contains("end game good!", Log);
         Assert.Equal(2, Log.Count(l => l == "end level good"));
+    }
+
+    [Fact]
+    public void TheLastLevelChosenIsPlayedAgainUntilEnoughLevelsAreSolved()
+    {
+        var game = Manager(Level(4), Level(6));
+        Engine.Frame();
+        Engine.Click(game.selector.transform.GetChild(1).gameObject);
+        Engine.Run(0.1f);
+
+        for (int level = 0; level < 2; level++)
+        {
+            Assert.Equal(3, Pairs().Length);
+            foreach (var pair in Pairs())
+                foreach (MemoryGameElement card in pair) Turn(card);
+        }
+        Assert.True(RunToEnd(2));
+        Assert.Equal(1, Result);
     }
 }

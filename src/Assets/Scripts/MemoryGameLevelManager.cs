@@ -83,7 +83,7 @@ using EduUtils.Interface;
 			Debug.Log("end game good!");
 			die(1);
 		} else {
-			currentLevelIndex++;
+			if (currentLevelIndex < levels.Length - 1) currentLevelIndex++;
 			renderLevel();
 		}
 	}
