@@ -20,8 +20,7 @@ public class FootballGameTest : GameTest
 
     static string Pair(FootballPlayer p) { return p.icon.CurrentChild.name.Split('_')[0]; }
 
-    [Fact]
-    public void TenGoalsWinAndAWrongPassCostsOneHeart()
+    FootballGame Pitch()
     {
         var game = Game<FootballGame>();
         game.playerLeft = Team(-4);
@@ -42,6 +41,20 @@ public class FootballGameTest : GameTest
         game.playerScore = Sequence("score", 0, 8, null, Names("s", 6));
         game.enemyScore = Sequence("enemy", 2, 8, null, Names("e", 6));
         game.overlay = Obj("overlay").AddComponent<SpriteRenderer>();
+        return game;
+    }
+
+    static void WrongPass(FootballGame game)
+    {
+        FootballPlayer left = game.playerLeft.First(p => p.objectHolder.activeSelf);
+        Engine.Click(left.objectHolder);
+        Engine.Click(game.playerRight.First(r => Pair(r) != Pair(left)).objectHolder);
+    }
+
+    [Fact]
+    public void TenGoalsWinAndAWrongPassCostsOneHeart()
+    {
+        var game = Pitch();
         Engine.Frame();
 
         FootballPlayer first = game.playerLeft[0];
@@ -50,8 +63,7 @@ public class FootballGameTest : GameTest
         Assert.NotEqual(Color.white, look.color);
         Engine.Click(first.objectHolder);
         Assert.Equal(Color.white, look.color);
-        Engine.Click(first.objectHolder);
-        Engine.Click(game.playerRight.First(r => Pair(r) != Pair(first)).objectHolder);
+        WrongPass(game);
         Assert.Equal(2, HeartsLeft(game.lifeHUD));
 
         for (int goal = 0; goal < 10; goal++)
@@ -67,5 +79,23 @@ public class FootballGameTest : GameTest
         Assert.Contains("end game good", Log);
         Assert.Equal(10, Log.Count(l => l == "good click!"));
         Assert.Equal(2, HeartsLeft(game.lifeHUD));
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void LosingTheLastHeartToAGoalOrAWrongPassStopsThePlay(bool lastToAGoal)
+    {
+        var game = Pitch();
+        Engine.Frame();
+        if (lastToAGoal) WrongPass(game);
+        Assert.True(Engine.RunUntil(() => Log.Count(l => l == "Take life!") == 2, 50));
+        if (!lastToAGoal) WrongPass(game);
+        Assert.Equal(0, Result);
+
+        Engine.Run(25);
+        Engine.Click(game.playerLeft[0].objectHolder);
+        Assert.DoesNotContain("click", Playing());
+        Assert.Equal(2, Log.Count(l => l == "Take life!"));
     }
 }

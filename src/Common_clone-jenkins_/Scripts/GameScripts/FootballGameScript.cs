@@ -205,6 +205,8 @@ public class FootballGame : MainGameScript
                 if (lifeHUD.decreaseLifes() <= 0)
                 {
                     Debug.Log("END GAME BAD!");
+                    currentTimer.Kill();
+                    canClick = false;
                     die((int)END_GAME_STATUS.SUCCEED);
                 }
             }
@@ -262,6 +264,7 @@ public class FootballGame : MainGameScript
         if (lifeHUD.decreaseLifes() <= 0)
         {
             Debug.Log("END GAME BAD!"); 
+            canClick = false;
             die((int)END_GAME_STATUS.SUCCEED);
             return;
         }
@@ -321,7 +324,7 @@ public class FootballGame : MainGameScript
             Destroy(ball);
             canClick = true;
             increaseScoreEnemy();
-            startTimer();
+            if (!gameIsDead) startTimer();
         });
     }
 
