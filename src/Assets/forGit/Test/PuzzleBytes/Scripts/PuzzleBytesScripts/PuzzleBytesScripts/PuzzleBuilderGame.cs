@@ -125,7 +125,7 @@ public class PuzzleBuilderGame : EduUtils.Interface.MainGameScript
             int indexCurPuzzle = (int) PuzzleChildFigures[targetIndex].CurrentChildIndex;
             int indexFigure = (int) FiguresSequence.CurrentChild.GetComponent<ObjectSequence>().CurrentChildIndex;
             float figRot = FiguresSequence.CurrentChild.transform.eulerAngles.z;
-            if (indexCurPuzzle == indexFigure && figRot == 0)
+            if (indexCurPuzzle == indexFigure && Math.Round(figRot) % 360 == 0)
             {
                 Debug.Log("Good!");
                 canClick = false;
