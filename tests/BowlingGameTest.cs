@@ -29,7 +29,7 @@ public class BowlingGameTest : GameTest
         game.lifeHUD = Hearts(3);
         game.GoodFX = Clip("good");
         game.BadFX = Clip("bad");
-        game.bowlingFX = Clip("bowling");
+        game.bowlingFX = Clip("strike");
         game.toAsk = 3;
         int Heard()
         {

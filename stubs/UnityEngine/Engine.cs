@@ -322,6 +322,12 @@ namespace UnityEngine
             return co;
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (var co in routines)
+                if (ReferenceEquals(co.owner, owner)) co.done = true;
+        }
+
         static void Step(Coroutine co)
         {
             co.atEndOfFrame = false;

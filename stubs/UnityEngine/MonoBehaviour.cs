@@ -16,6 +16,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, 0); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)

@@ -133,7 +133,6 @@ public class AwkwardTenisGame : MainGameScript {
 		ExMark.SetActive(false);
 
 		jePower = Random.Range(1.5f, 3.5f);
-		timeToMove = timeCalc.calcTime(Ball.position, Monkey_A.position);
 
 		if (!isActive)
 		{
@@ -156,6 +155,7 @@ public class AwkwardTenisGame : MainGameScript {
 		}
 
 		Monkey_A.position = new Vector3(Random.Range(1.6f, 4.2f), Monkey_A.position.y);
+		timeToMove = timeCalc.calcTime(Ball.position, Monkey_A.position);
 		
 		canClick = true;
 		canCheck = true;
@@ -203,9 +203,9 @@ public class AwkwardTenisGame : MainGameScript {
 				else
 				{
 					jePower = Random.Range(1.5f, 3.5f);
-					timeToMove = timeCalc.calcTime(Ball.position, Bondarel_A.position);
 
 					Bondarel_A.position = new Vector3(Random.Range(-3.2f, -0.8f), Bondarel_A.position.y);
+					timeToMove = timeCalc.calcTime(Ball.position, Bondarel_A.position);
 
 					StartCoroutine(SetInactiveExMark());
 

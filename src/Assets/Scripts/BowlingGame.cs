@@ -139,6 +139,7 @@ public class BowlingGame : MainGameScript  {
         if (soundPlaying != null && soundPlaying.isPlaying)
         {
             soundPlaying.Stop();
+            StopAllCoroutines();
             soundPlaying = null;
             canPlaySound = true;
         }
@@ -211,7 +212,7 @@ public class BowlingGame : MainGameScript  {
 
             }
         }
-        yield return new WaitForSeconds(0.3f);
+        yield return new WaitForSeconds(0.6f);
         for(int i = 0; i < myBalls.Length; i++)
         {
             if(myBalls[i] != target)
@@ -268,7 +269,7 @@ public class BowlingGame : MainGameScript  {
 
             }
         }
-        yield return new WaitForSeconds(0.3f);
+        yield return new WaitForSeconds(0.6f);
         for (int i = 0; i < myBalls.Length; i++)
         {
             if (myBalls[i] != target)

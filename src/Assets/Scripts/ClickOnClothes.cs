@@ -148,6 +148,7 @@ public class ClickOnClothes : MainGameScript {
 					if (playingSound != null && playingSound.isPlaying)
 					{
 						playingSound.Stop();
+						StopAllCoroutines();
 						playingSound = null;
 						canPlaySound = true;
 					}
@@ -169,6 +170,7 @@ public class ClickOnClothes : MainGameScript {
 			if (playingSound != null && playingSound.isPlaying)
 			{
 				playingSound.Stop();
+				StopAllCoroutines();
 				playingSound = null;
 				canPlaySound = true;
 			}
@@ -254,6 +256,7 @@ public class ClickOnClothes : MainGameScript {
 						if (playingSound != null && playingSound.isPlaying)
 						{
 							playingSound.Stop();
+							StopAllCoroutines();
 							playingSound = null;
 							canPlaySound = true;
 						}
@@ -283,6 +286,7 @@ public class ClickOnClothes : MainGameScript {
 						if (playingSound != null && playingSound.isPlaying)
 						{
 							playingSound.Stop();
+							StopAllCoroutines();
 							playingSound = null;
 							canPlaySound = true;
 						}

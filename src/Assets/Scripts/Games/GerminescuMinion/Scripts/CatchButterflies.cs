@@ -166,7 +166,7 @@ public class CatchButterflies : MainGameScript {
                 } else {
                     //instantiate new flies that have not been caught
                     for (int i = 0; i < fliesCount; i++) {
-                        GameObject newFly = Instantiate(flyPrefabs[Random.Range(0, 2)], spawnPoints[rndSpawnPoint.getRandom()].position, Quaternion.identity);
+                        GameObject newFly = Instantiate(flyPrefabs[Random.Range(0, flyPrefabs.Length)], spawnPoints[rndSpawnPoint.getRandom()].position, Quaternion.identity);
                         flies.Add(newFly.GetComponent<CircleCollider2D>());
                     }
                 }
