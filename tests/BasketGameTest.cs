@@ -5,15 +5,14 @@ using Xunit;
 
 public class BasketGameTest : GameTest
 {
-    [Fact]
-    public void ThrowingTheRightBallsWinsAndAWrongButtonCostsOneHeart()
+    BasketGame Court(int hearts)
     {
         var game = Game<BasketGame>();
         game.ImageClips = Clips("n", 18);
         game.BottomImageClips = Clips("p", 18);
         game.GoodFX = Clip("good");
         game.BadFX = Clip("bad");
-        game.lifeHUD = Hearts(3);
+        game.lifeHUD = Hearts(hearts);
         game.RelistenBtn = Button("relisten", -8, 4);
         game.CheangerWall = Obj("wall");
         game.CosFront = Obj("cos");
@@ -31,6 +30,19 @@ public class BasketGameTest : GameTest
         game.moveDuration = 0.3f;
         game.jumpDuration = 0.6f;
         game.jumpPower = 2;
+        return game;
+    }
+
+    // The index of the ball whose number is asked.
+    static int Asked(BasketGame game)
+    {
+        return System.Array.FindIndex(game.BottomImageSequence, b => b.CurrentChild.name == "p" + game.GoodSoundIndex);
+    }
+
+    [Fact]
+    public void ThrowingTheRightBallsWinsAndAWrongButtonCostsOneHeart()
+    {
+        var game = Court(3);
 
         for (int round = 0; round < 2; round++)
         {
@@ -53,5 +65,24 @@ public class BasketGameTest : GameTest
         Assert.Contains("END GAME GOOD!", Log);
         Assert.Single(Log, "Bad!");
         Assert.Equal(2, HeartsLeft(game.lifeHUD));
+    }
+
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void AfterTheLastHeartIsLostTheButtonsTakeNoMoreClicks(int hearts)
+    {
+        var game = Court(hearts);
+        for (int i = 0; i < hearts; i++)
+        {
+            Assert.True(Engine.RunUntil(() => game.canClick, 3));
+            Engine.Click(game.CheckButtons.First(b => b.activeSelf && b != game.CheckButtons[Asked(game)]));
+        }
+        Assert.Equal(0, Result);
+
+        Engine.Run(3);
+        Engine.Click(game.CheckButtons[Asked(game)]);
+        Assert.DoesNotContain("Good!", Log);
+        Assert.Single(Log, "END GAME BAD!");
     }
 }

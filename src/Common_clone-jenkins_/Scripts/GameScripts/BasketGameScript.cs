@@ -315,6 +315,7 @@ public class BasketGame : MainGameScript
                     { 
 
                         CosFront.GetComponent<SpriteRenderer>().sortingLayerName = "Foreground1";
+                        if (gameIsDead) return;
 
                         if (BadClicksIndex >= 2)
                         {
