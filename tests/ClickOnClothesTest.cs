@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading.Tasks;
 using EduUtils.GameUtil;
 using EduUtils.Visual;
 using UnityEngine;
@@ -34,15 +33,12 @@ public class ClickOnClothesTest : GameTest
         // On this draw a hanger laid out before the two of the asked colour took that colour with a scarf pattern.
         Random.InitState(2);
         var game = Hangers(true);
-        Task<bool> play = Task.Run(() =>
+        PlayWithin(30, () =>
         {
             Engine.Frame();
             AnswerEach(game);
             return RunToEnd(1);
-        });
-
-        Assert.True(play.Wait(System.TimeSpan.FromSeconds(30)), "the third question was never laid out");
-        Assert.True(play.Result);
+        }, "the third question was never laid out");
         Assert.Equal("Cloth asked: k3", Log.First(l => l.Contains("asked: ")));
         Assert.Contains(Log, l => l.Contains("form: ") && l.EndsWith("_scarf"));
         Assert.Equal(1, Result);

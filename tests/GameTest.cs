@@ -33,6 +33,14 @@ public abstract class GameTest
 
     protected bool RunToEnd(float maxSeconds = 60) { return Engine.RunUntil(() => Result != null, maxSeconds); }
 
+    // Plays on a task, so that a game that freezes fails the test with `frozen` instead of hanging it.
+    protected static void PlayWithin(float seconds, System.Func<bool> play, string frozen)
+    {
+        var task = System.Threading.Tasks.Task.Run(play);
+        Xunit.Assert.True(task.Wait(System.TimeSpan.FromSeconds(seconds)), frozen);
+        Xunit.Assert.True(task.Result);
+    }
+
     protected static GameObject Obj(string name, float x = 0, float y = 0, Component parent = null)
     {
         var go = new GameObject(name);

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading.Tasks;
 using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
@@ -67,7 +66,7 @@ public class MedicalKitGameTest : GameTest
     {
         // Four rounds show 16 good and 16 other things, of 14 and 12 kinds.
         var game = Kit(8, 4);
-        Task<bool> play = Task.Run(() =>
+        PlayWithin(20, () =>
         {
             Engine.Frame();
             for (int round = 0; round < 4; round++)
@@ -81,10 +80,7 @@ public class MedicalKitGameTest : GameTest
                 }
             }
             return RunToEnd(3);
-        });
-
-        Assert.True(play.Wait(System.TimeSpan.FromSeconds(20)), "a round was never laid out");
-        Assert.True(play.Result);
+        }, "a round was never laid out");
         Assert.Equal(1, Result);
     }
 }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading.Tasks;
 using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
@@ -73,7 +72,7 @@ public class SmartFruitGameTest : GameTest
     {
         // Eight rounds show at least 16 letters of 13 and 24 signs of 21.
         var game = Orchard(8);
-        Task<bool> play = Task.Run(() =>
+        PlayWithin(20, () =>
         {
             Engine.Frame();
             for (int round = 0; round < 8; round++)
@@ -85,10 +84,7 @@ public class SmartFruitGameTest : GameTest
                 Engine.Run(2);
             }
             return RunToEnd(1);
-        });
-
-        Assert.True(play.Wait(System.TimeSpan.FromSeconds(20)), "a round was never laid out");
-        Assert.True(play.Result);
+        }, "a round was never laid out");
         Assert.Equal(1, Result);
     }
 }
