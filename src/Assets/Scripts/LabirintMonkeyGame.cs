@@ -51,8 +51,8 @@ public class LabirintMonkeyGame : MainGameScript {
     {
         if (type == MouseEventType.CLICK && canClick)
         {
-            int myInt = System.Array.IndexOf(lvl.Balize, target);
-            if (myInt == lvl.goodBalizaIndex)
+            int balizaIndex = System.Array.IndexOf(lvl.Balize, target);
+            if (balizaIndex == lvl.goodBalizaIndex)
             {
                 canClick = false;
                 sManager.Play(GoodFXClip);
@@ -65,7 +65,7 @@ public class LabirintMonkeyGame : MainGameScript {
             }
             else
             {
-                lvl.Balize[myInt].GetComponent<PolygonCollider2D>().enabled = false;
+                lvl.Balize[balizaIndex].GetComponent<PolygonCollider2D>().enabled = false;
                 Debug.Log("Bad Click");
                 sManager.Play(BadFXClip);
                 if (lifeHUD.decreaseLifes() <= 0)

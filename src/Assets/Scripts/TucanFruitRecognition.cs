@@ -131,8 +131,8 @@ public class TucanFruitRecognition : MainGameScript
 
 		sManager.Play (FruitsFXClips [fruitIndex]);
 
-		string firstLetter = FruitSequence.CurrentChild.name.ToString ().ToLower ();
-		string thisLetter = firstLetter [0].ToString ();
+		string fruitName = FruitSequence.CurrentChild.name.ToString ().ToLower ();
+		string thisLetter = fruitName [0].ToString ();
 
 		goodPillIndex = Random.Range (0, 2);
 

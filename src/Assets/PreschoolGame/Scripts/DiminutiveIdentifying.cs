@@ -59,7 +59,7 @@ public class DiminutiveIdentifying : MainGameScript
     private SoundClip ClickFXClip;
     public SoundClip[] ClipsFX;
 
-    private int secondTarget_1;
+    private int secondTarget;
 
     private Vector3 mPosition;
 
@@ -156,13 +156,13 @@ public class DiminutiveIdentifying : MainGameScript
         switch (goodIndex)
         {
             case 0:
-                secondTarget_1 = 1;
+                secondTarget = 1;
                 break;
             case 1:
-                secondTarget_1 = 0;
+                secondTarget = 0;
                 break;
             case 2:
-                secondTarget_1 = 0;
+                secondTarget = 0;
                 break;
         }
        
@@ -255,7 +255,7 @@ public class DiminutiveIdentifying : MainGameScript
             {
                 sManager.Play(ClipsFX[goodSoundIndex + 1]);
             }
-            else if (TargetIndex == secondTarget_1)
+            else if (TargetIndex == secondTarget)
             {
                 sManager.Play(ClipsFX[goodSoundIndex + 2]);
             }

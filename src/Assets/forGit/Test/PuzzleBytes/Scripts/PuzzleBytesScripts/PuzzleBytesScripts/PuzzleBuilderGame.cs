@@ -100,10 +100,10 @@ public class PuzzleBuilderGame : EduUtils.Interface.MainGameScript
                     });
                 });
 
-                Vector3 tempWeese = rotObject.transform.eulerAngles;
-                tempWeese.z += 90;
-                tempWeese.z = Geom.normalRotation(tempWeese.z);
-                rotObject.transform.eulerAngles = tempWeese;
+                Vector3 tempVec = rotObject.transform.eulerAngles;
+                tempVec.z += 90;
+                tempVec.z = Geom.normalRotation(tempVec.z);
+                rotObject.transform.eulerAngles = tempVec;
 
                 for (int i = 0; i < PuzzleObjects.Length; i++)
                 {
