@@ -131,13 +131,13 @@ public class TucanFruitRecognition : MainGameScript
 
 		sManager.Play (FruitsFXClips [fruitIndex]);
 
-		string fruitName = FruitSequence.CurrentChild.name.ToString ().ToLower ();
+		string fruitName = FruitSequence.CurrentChild.name.ToLower ();
 		string thisLetter = fruitName [0].ToString ();
 
 		goodPillIndex = Random.Range (0, 2);
 
 		for (int i = 0; i < LetterSequence [goodPillIndex].transform.childCount; i++) {
-			string childLetter = LetterSequence [goodPillIndex].transform.GetChild (i).name.ToString ();
+			string childLetter = LetterSequence [goodPillIndex].transform.GetChild (i).name;
 			string childLetterFirstLetter = childLetter [0].ToString ().ToLower ();
 
 			if (childLetterFirstLetter.Equals (thisLetter)) {

@@ -232,7 +232,7 @@ public class FruitFace : EduUtils.Interface.MainGameScript {
                         if(faceItemsClicked>=faces.CurrentChild.transform.childCount)
                         {
                             UnityEngine.Debug.Log("END GAME GOOD");
-                            ParticleSystemCleaner effect= (ParticleSystemCleaner)Instantiate(goodEffectPrefab, Vector3.zero, Quaternion.identity);
+                            ParticleSystemCleaner effect= Instantiate(goodEffectPrefab, Vector3.zero, Quaternion.identity);
                             effect.ParticleSystemDone+=GoodEffectDone;
 
                         }
@@ -320,9 +320,7 @@ public class FruitFace : EduUtils.Interface.MainGameScript {
                     target.GetComponent<SpriteRenderer>().sortingLayerName="Foreground2";
                     itemsClickBack[index].SetActive(true);
 
-                    int i=Array.IndexOf(items,deselectedItem);
-                    
-                        deselectedItem.transform.DOMove(itemsInitialPositions[i], .2f, false).SetEase(Ease.Linear).OnComplete(delegate
+                        deselectedItem.transform.DOMove(itemsInitialPositions[deselectedIndex], .2f, false).SetEase(Ease.Linear).OnComplete(delegate
                         {
                             deselectedItem.GetComponent<MouseEventSystem>().MouseEvent+=ItemClicked;
                             deselectedItem.layer=0;

@@ -131,11 +131,10 @@ public class PuzzleBuilderGame : EduUtils.Interface.MainGameScript
                 canClick = false;
                 ClickedFigures.Add(targetIndex);
 
-                ObjectSequence go = FiguresSequence.CurrentChild.GetComponent<ObjectSequence>();
                 ObjectSequence leftChild = FiguresSequence.CurrentChild.GetComponent<ObjectSequence>();
                 leftChild.CurrentChild.transform.DOScale(1,0.5f);
                 PuzzleObjects[targetIndex].GetComponent<PolygonCollider2D>().enabled = false;
-                go.CurrentChild.transform.DOMove(PuzzleChildFigures[targetIndex].CurrentChild.transform.position, 0.5f, false).OnComplete(delegate {
+                leftChild.CurrentChild.transform.DOMove(PuzzleChildFigures[targetIndex].CurrentChild.transform.position, 0.5f, false).OnComplete(delegate {
                     sManager.Play(GoodFXClip);
                     leftChild.CurrentChild.transform.DOScale(0,0);
                     PuzzleChildFigures[targetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade(1,0);
