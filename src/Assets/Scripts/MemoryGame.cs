@@ -42,7 +42,7 @@ public class MemoryGame : MonoBehaviour {
 
 		foreach( var child in elements) {
 			// attach the event
-			child.gameObject.AddComponent<MemoryGameElementEvent>().MouseEvent += new EduUtils.Events.GenericMouseEvent<MemoryGameElement>.MouseDelegate(doClick);
+			child.gameObject.AddComponent<MemoryGameElementEvent>().MouseEvent += doClick;
 			
 			// provide the image index based on the shuffled array
 			child.imageIndex = indices[indexRandom.getRandom()];

@@ -72,7 +72,7 @@ public class RearangeFood : MainGameScript {
         }
 
         foreach (var level in levels) {
-            level.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(LevelClicked);
+            level.AddComponent<MouseEventSystem>().MouseEvent += LevelClicked;
         }
 
         List<GameObject> foodList = new List<GameObject>();
@@ -81,7 +81,7 @@ public class RearangeFood : MainGameScript {
             for (int j = 0; j < foods[i].elements.Length; j++) {
                 foodList.Add(foods[i][j]);
                 foods[i][j].GetComponent<ObjectSequence>().CurrentChild.GetComponent<ObjectSequence>().setCurrentChildIndex(rnd1.getRandom());
-                foods[i][j].AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(FoodClicked);
+                foods[i][j].AddComponent<MouseEventSystem>().MouseEvent += FoodClicked;
             }
         }
 
@@ -183,7 +183,7 @@ public class RearangeFood : MainGameScript {
             sManager.Play(GoodFXClip);
 
             GameObject foodHolder = foodSelected.transform.parent.parent.gameObject;
-            foodHolder.GetComponent<MouseEventSystem>().MouseEvent -= new GenericMouseEvent<GameObject>.MouseDelegate(FoodClicked);
+            foodHolder.GetComponent<MouseEventSystem>().MouseEvent -= FoodClicked;
             int levelIndex = Array.IndexOf(levels, levelSelected);
 
             foodSelected.GetComponent<SpriteRenderer>().sortingLayerName = "Foreground4";
@@ -196,7 +196,7 @@ public class RearangeFood : MainGameScript {
                 levelEmptySpaceTracker[levelIndex]++;
 
                 if (GameEnd()) {
-                    Instantiate(goodEffectPrefab, Vector3.zero, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(GoodEffectDone);
+                    Instantiate(goodEffectPrefab, Vector3.zero, Quaternion.identity).ParticleSystemDone += GoodEffectDone;
                 } else {
                     canClick = true;
                 }
