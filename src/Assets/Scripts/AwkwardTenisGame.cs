@@ -101,7 +101,7 @@ public class AwkwardTenisGame : MainGameScript {
 			BondarelHand.transform.DORotate(Vector3.zero, handPowerIndex);
 		});
 
-		Ball.transform.DOJump(new Vector3(-6.07f, 1.7f, 0), 3, 0, 1.2f).SetDelay(0.2f).SetEase(Ease.Linear).SetDelay(0.2f).OnComplete(StartGame);
+		Ball.transform.DOJump(new Vector3(-6.07f, 1.7f, 0), 3, 0, 1.2f).SetDelay(0.2f).SetEase(Ease.Linear).OnComplete(StartGame);
 	}
 
 	void DoBondarelAnim(GameObject target, MouseEventType type)

@@ -318,7 +318,7 @@ public class FootballGame : MainGameScript
         float moveTime3 = tCalc.calcTime(r2.position, ballTargetAtPlayer.position);
 
         ball.transform.DOMove(r1.position, moveTime1).SetEase(Ease.Linear);
-        ball.transform.DOMove(r2.position, moveTime2).SetEase(Ease.Linear).SetDelay(moveTime1); ;
+        ball.transform.DOMove(r2.position, moveTime2).SetEase(Ease.Linear).SetDelay(moveTime1);
         ball.transform.DOMove(ballTargetAtPlayer.position, moveTime3).SetEase(Ease.Linear).SetDelay(moveTime1 + moveTime2).OnComplete(() =>
         {
             Destroy(ball);
